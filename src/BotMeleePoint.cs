@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class BotMeleePoint : MonoBehaviour {
+	// Use this for initialization
+	void Start () {
+	
+	}
+}

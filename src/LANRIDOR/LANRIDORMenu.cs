@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace LANRIDOR
+{
+    public class LANRIDORMenu : MonoBehaviour
+    {
+    }
+}
