@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ScoreForDestroy : MonoBehaviour
+{
+    public bool centerShot;
+}
