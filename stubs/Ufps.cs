@@ -19,9 +19,5 @@ public class vp_DamageHandler : MonoBehaviour
 
 public class vp_MuzzleFlash : MonoBehaviour
 {
-    // Stands for a renderer effect: the flash is only logged.
-    public void Shoot()
-    {
-        Debug.Log(gameObject.name + ": muzzle flash");
-    }
+    public void Shoot() => Debug.Log(gameObject.name + ": muzzle flash");
 }

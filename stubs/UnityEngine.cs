@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: only the members the game's scripts, the example and the tests call,
-// and Engine.Frame in place of Unity's player loop. No renderer, physics or audio.
+// Stand-in for the Unity engine: only the called members, and Engine.Frame in place of its player loop.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,12 +21,10 @@ namespace UnityEngine
         {
             var go = new GameObject(original.name);
             go.transform.position = position;
-            go.transform.rotation = rotation;
             foreach (var c in original.components)
             {
                 var copy = (Component)c.MemberwiseClone();
-                copy.gameObject = go;
-                copy.awoke = copy.started = false;
+                (copy.gameObject, copy.awoke, copy.started) = (go, false, false);
                 go.components.Add(copy);
             }
             return go;
@@ -45,8 +42,7 @@ namespace UnityEngine
 
         public GameObject(string name)
         {
-            this.name = name;
-            transform = new Transform { gameObject = this };
+            (this.name, transform) = (name, new Transform { gameObject = this });
             Engine.scene.Add(this);
         }
 
@@ -65,12 +61,7 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
-        public T GetComponentInParent<T>()
-        {
-            for (var t = transform; t != null; t = t.parent)
-                if (t.gameObject.GetComponent<T>() is T found) return found;
-            return default;
-        }
+        public T GetComponentInParent<T>() => GetComponent<T>() is T found ? found : transform.parent == null ? default : transform.parent.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -85,31 +76,15 @@ namespace UnityEngine
         {
             var c = new Coroutine { owner = this, routine = routine };
             Engine.routines.Add(c);
-            c.Step();
+            Engine.Step(c);
             return c;
         }
 
         public void StopCoroutine(Coroutine routine) => Engine.routines.Remove(routine);
     }
 
-    public class Coroutine
-    {
-        internal MonoBehaviour owner;
-        internal IEnumerator routine;
-        internal float due;
-
-        internal void Step()
-        {
-            if (routine.MoveNext()) due = Time.time + ((routine.Current as WaitForSeconds)?.seconds ?? 0);
-            else Engine.routines.Remove(this);
-        }
-    }
-
-    public class WaitForSeconds
-    {
-        internal float seconds;
-        public WaitForSeconds(float seconds) => this.seconds = seconds;
-    }
+    public class Coroutine { internal MonoBehaviour owner; internal IEnumerator routine; internal float due; }
+    public class WaitForSeconds { internal float seconds; public WaitForSeconds(float seconds) => this.seconds = seconds; }
 
     public class Transform : Component
     {
@@ -123,15 +98,14 @@ namespace UnityEngine
             set => localPosition = parent == null ? value : value - parent.position;
         }
 
-        public void LookAt(Vector3 target) =>
-            rotation = Quaternion.Euler(new Vector3(0, (float)(Math.Atan2(target.x - position.x, target.z - position.z) * 180 / Math.PI + 360) % 360, 0));
+        public void LookAt(Vector3 p) => rotation.eulerAngles.y = (float)(Math.Atan2(p.x - position.x, p.z - position.z) * 180 / Math.PI + 360) % 360;
     }
 
     public struct Vector3
     {
         public float x, y, z;
-        public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public static Vector3 zero => new(0, 0, 0);
+        public Vector3(float x, float y, float z) => (this.x, this.y, this.z) = (x, y, z);
+        public static Vector3 zero => default;
         public static Vector3 down => new(0, -1, 0);
         public float sqrMagnitude => x * x + y * y + z * z;
         public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
@@ -149,120 +123,71 @@ namespace UnityEngine
     public struct Color
     {
         public float r, g, b, a;
-        public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+        public Color(float r, float g, float b, float a) => (this.r, this.g, this.b, this.a) = (r, g, b, a);
         public static Color white => new(1, 1, 1, 1);
     }
 
-    public struct LayerMask
-    {
-        public int value;
-        public static implicit operator LayerMask(int value) => new() { value = value };
-    }
-
-    public class HeaderAttribute : Attribute
-    {
-        public HeaderAttribute(string header) { }
-    }
-
-    public static class Mathf
-    {
-        public static float LerpAngle(float a, float b, float t) => a + (((b - a) % 360 + 540) % 360 - 180) * t;
-    }
-
-    public static class Random
-    {
-        static readonly System.Random random = new();
-        public static int Range(int min, int max) => random.Next(min, max);
-    }
+    public struct LayerMask { public int value; public static implicit operator LayerMask(int value) => new() { value = value }; }
+    public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+    public static class Mathf { public static float LerpAngle(float a, float b, float t) => a + (((b - a) % 360 + 540) % 360 - 180) * t; }
+    public static class Random { static readonly System.Random random = new(); public static int Range(int min, int max) => random.Next(min, max); }
 
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("warning: " + message);
+        public static void LogWarning(object message) => Log("warning: " + message);
     }
 
-    public static class Time
-    {
-        public static float deltaTime, time, timeScale = 1;
-        public static int renderedFrameCount;
-    }
-
-    public static class Screen
-    {
-        public static int width = 800, height = 600;
-    }
-
+    public static class Time { public static float deltaTime, time, timeScale = 1; public static int renderedFrameCount; }
+    public static class Screen { public static int width = 800, height = 600; }
     public enum KeyCode { U }
-
-    public static class Input
-    {
-        public static bool GetKeyDown(KeyCode key) => Engine.keys.Contains(key);
-    }
+    public static class Input { public static bool GetKeyDown(KeyCode key) => Engine.keys.Contains(key); }
 
     public class Animator : Behaviour
     {
-        string state;
-        public void SetTrigger(string name) => state = name;
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new(state);
+        AnimatorStateInfo state;
+        public void SetTrigger(string name) => state.name = name;
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => state;
     }
 
-    public struct AnimatorStateInfo
-    {
-        readonly string state;
-        public AnimatorStateInfo(string state) => this.state = state;
-        public bool IsName(string name) => state == name;
-    }
+    public struct AnimatorStateInfo { internal string name; public bool IsName(string name) => this.name == name; }
+    public class BoxCollider : Component { public Vector3 center; public bool enabled = true; }
+    public class AudioClip : Object { public float length; }
+    public class AudioSource : Behaviour { public AudioClip clip; public void Play() => Debug.Log("sound: " + clip.name); }
 
-    public class BoxCollider : Component
-    {
-        public Vector3 center;
-        public bool enabled = true;
-    }
-
-    public class AudioClip : Object
-    {
-        public float length;
-    }
-
-    public class AudioSource : Behaviour
-    {
-        public AudioClip clip;
-        public void Play() => Debug.Log("sound: " + clip.name);
-    }
-
-    // The host's side: runs the active objects' frames as Unity's player loop does.
+    // The host's side, in place of Unity's player loop.
     public static class Engine
     {
         internal static List<GameObject> scene = new();
         internal static List<Coroutine> routines = new();
         internal static List<(float due, GameObject obj)> pending = new();
         internal static KeyCode[] keys = { };
-
         internal static IEnumerable<GameObject> Active() => scene.Where(g => g.active);
 
         public static void Frame(float seconds, params KeyCode[] keysDown)
         {
             keys = keysDown;
-            Time.deltaTime = seconds * Time.timeScale;
-            Time.time += Time.deltaTime;
+            Time.time += Time.deltaTime = seconds * Time.timeScale;
             Time.renderedFrameCount++;
-            var all = Active().SelectMany(g => g.components).ToList();
-            foreach (var c in all.Where(c => !c.awoke)) { c.awoke = true; Call(c, "Awake"); }
-            var behaviours = all.OfType<Behaviour>().ToList();
-            foreach (var b in behaviours.Where(b => !b.started && b.isActiveAndEnabled)) { b.started = true; Call(b, "Start"); }
-            foreach (var b in behaviours.Where(b => b.started && b.isActiveAndEnabled)) Call(b, "Update");
-            foreach (var r in routines.Where(r => r.due <= Time.time && r.owner.gameObject.active).ToList())
-                if (routines.Contains(r)) r.Step();
+            var all = Active().SelectMany(g => g.components).OfType<Behaviour>().ToList();
+            foreach (var b in all.Where(b => !b.awoke)) { b.awoke = true; Call(b, "Awake"); }
+            foreach (var b in all.Where(b => !b.started && b.isActiveAndEnabled)) { b.started = true; Call(b, "Start"); }
+            foreach (var b in all.Where(b => b.started && b.isActiveAndEnabled)) Call(b, "Update");
+            foreach (var r in routines.Where(r => r.due <= Time.time && r.owner.isActiveAndEnabled).ToList())
+                if (routines.Contains(r)) Step(r);
             foreach (var p in pending.Where(p => p.due <= Time.time).ToList()) { pending.Remove(p); Remove(p.obj); }
         }
 
         public static void Clear()
         {
-            scene.Clear();
-            routines.Clear();
-            pending.Clear();
-            Time.time = 0;
-            Time.timeScale = 1;
+            scene.Clear(); routines.Clear(); pending.Clear();
+            (Time.time, Time.timeScale) = (0, 1);
+        }
+
+        internal static void Step(Coroutine c)
+        {
+            if (c.routine.MoveNext()) c.due = Time.time + ((WaitForSeconds)c.routine.Current).seconds;
+            else routines.Remove(c);
         }
 
         internal static void Remove(GameObject g)
@@ -273,17 +198,13 @@ namespace UnityEngine
         }
 
         static void Call(Component c, string method) =>
-            c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(c, BindingFlags.DoNotWrapExceptions, null, null, null);
+            c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(c, null);
     }
 }
 
 namespace UnityEngine.UI
 {
-    public class Image : Behaviour
-    {
-        public float fillAmount = 1;
-        public Color color;
-    }
+    public class Image : Behaviour { public float fillAmount = 1; public Color color; }
 }
 
 namespace UnityEngine.AI
@@ -297,7 +218,7 @@ namespace UnityEngine.AI
         bool moving;
 
         public float remainingDistance => (float)Math.Sqrt((destination - transform.position).sqrMagnitude);
-        public void SetDestination(Vector3 target) { destination = target; moving = true; }
+        public void SetDestination(Vector3 target) => (destination, moving) = (target, true);
         public void Stop() => moving = false;
         public void Resume() => moving = true;
 
