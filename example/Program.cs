@@ -17,7 +17,7 @@ var showHide = Scene.Obj("show hide").AddComponent<ShowHide>();
 (showHide.menu, showHide.btn1, showHide.btn2) = (new[] { game.gameOverMenu }, buttons[0], buttons[1]);
 Scene.Obj("resizer").AddComponent<Resizer>().btn = buttons;
 
-string Line(BotController b) => $"{b.gameObject.name} " + (b.isActiveAndEnabled ? $"{b.botState} ({b.transform.position.x:F1}, {b.transform.position.z:F1}) {b.health}" : "removed");
+string Line(BotController b) => $"{b.gameObject.name} " + (b.isActiveAndEnabled ? $"{b.botState} z {b.transform.position.z:F1} {b.health}" : "removed");
 for (int frame = 1; Time.timeScale > 0; frame++)
 {
     Engine.Frame(1 / 30f);
@@ -25,20 +25,13 @@ for (int frame = 1; Time.timeScale > 0; frame++)
     int second = frame / 30;
     Debug.Log($"{second} s: {Line(camper)} | {Line(melee)} | {Line(boss)} | barricade hp {barricade.hp} armor {barricade.armor} | killed {game.zombieKilled}");
     if (camper.action && camper.health > 0)
-    {
         camper.body.CurrentHealth -= 25;
-        Debug.Log("player hits the camper's body");
-    }
     if (second == 16)
-    {
         Object.Destroy(meleeCenter);
-        Debug.Log("player shoots the melee bot in the head");
-    }
     if (second == 20)
     {
         (Screen.width, Screen.height) = (1280, 720);
         Engine.Frame(1 / 30f, KeyCode.U);
-        Debug.Log("player sets the screen to 1280 x 720 and presses U");
     }
 }
 Engine.Frame(1 / 30f);
@@ -60,7 +53,7 @@ public static class Scene
         var go = Obj(name);
         go.SetActive(false);
         go.AddComponent<AudioSource>();
-        go.AddComponent<PlayRandomSound>().clips = new[] { new AudioClip { name = name, length = 0.5f }, new AudioClip { name = name + " 2", length = 0.8f } };
+        go.AddComponent<PlayRandomSound>().clips = new[] { new AudioClip { name = name, length = 0.5f } };
         go.AddComponent<DestroyAfterTimer>();
         return go;
     }

@@ -17,6 +17,7 @@ public class Barricade : MonoBehaviour
 
     float timerSound = 0;
     Coroutine refEffectAnimation;
+    float pendingDamage;
 
     public float armorValue = 75f;
 
@@ -59,12 +60,13 @@ public class Barricade : MonoBehaviour
     {
         if(refEffectAnimation != null)
             StopCoroutine(refEffectAnimation);
-        refEffectAnimation = StartCoroutine(GetDamageLater(_damage));
+        refEffectAnimation = StartCoroutine(GetDamageLater(pendingDamage += _damage));
     }
 
     IEnumerator GetDamageLater(float damage)
     {      
         yield return new WaitForSeconds(0.05f);
+        pendingDamage = 0;
         if (ARMOR > 0)
         {
             HP -= damage * (1f - (float)armorValue / 100);

@@ -160,7 +160,7 @@ public class BotController : MonoBehaviour
     {
         if (timerSound <= 0)
         {
-            Instantiate(clip, transform.position, Quaternion.identity);
+            clip = Instantiate(clip, transform.position, Quaternion.identity);
             clip.GetComponent<PlayRandomSound>().Init();
             timerSound = clip.GetComponent<AudioSource>().clip.length;
             clip.GetComponent<DestroyAfterTimer>().remaining = timerSound;
@@ -221,7 +221,7 @@ public class BotController : MonoBehaviour
             }
                 currentCamperPoint = camperPoints[Random.Range(0, camperPoints.Length)].transform;
             b = currentCamperPoint.transform.position - transform.position;
-        } while (b.sqrMagnitude < 10);
+        } while (b.sqrMagnitude < 10 && System.Array.Exists(camperPoints, p => (p.transform.position - transform.position).sqrMagnitude >= 10));
         agent.SetDestination(currentCamperPoint.position);
         botState = BotState.run;
         animator.SetTrigger("run");

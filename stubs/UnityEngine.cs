@@ -155,7 +155,6 @@ namespace UnityEngine
     public class AudioClip : Object { public float length; }
     public class AudioSource : Behaviour { public AudioClip clip; public void Play() => Debug.Log("sound: " + clip.name); }
 
-    // The host's side, in place of Unity's player loop.
     public static class Engine
     {
         internal static List<GameObject> scene = new();

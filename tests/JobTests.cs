@@ -1,11 +1,11 @@
 using UnityEngine;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 public class JobTests
 {
-    public JobTests() => Engine.Clear();
+    readonly System.IO.StringWriter log = new();
+
+    public JobTests() { Engine.Clear(); System.Console.SetOut(log); }
 
     static void Run(float seconds = 0.1f)
     {
@@ -14,12 +14,12 @@ public class JobTests
 
     static bool Is(BotController bot, string state) => bot.animator.GetCurrentAnimatorStateInfo(0).IsName(state);
 
-    static bool Played(GameObject sound) => sound.GetComponent<AudioSource>().clip != null;
+    bool Played(GameObject sound) => log.ToString().Contains("sound: " + sound.name);
 
-    static BotController Bot(out GameObject center, BotType type = BotType.camper)
+    static BotController Bot(out GameObject center, BotType type = BotType.camper, float z = 26)
     {
         Scene.Barricade();
-        Scene.Obj("point", 0, 26, tag: type == BotType.camper ? "CoverPoint" : "MeleePoint");
+        Scene.Obj("point", 0, z, tag: type == BotType.camper ? "CoverPoint" : "MeleePoint");
         var bot = Scene.Bot("bot", type, BotWeaponType.melle, 0, out center);
         Run();
         return bot;
@@ -30,8 +30,11 @@ public class JobTests
         var barricade = Scene.Barricade();
         barricade.armor = armor;
         Run();
-        barricade.GetDamage(damage);
+        barricade.GetDamage(damage / 4);
+        barricade.GetDamage(damage / 4);
         Assert.Equal(100, barricade.hp);
+        Run();
+        barricade.GetDamage(damage / 2);
         Run();
         return barricade;
     }
@@ -48,18 +51,17 @@ public class JobTests
     [Fact]
     public void BarricadeFallingWithoutArmourEndsTheGame()
     {
-        Assert.Equal(0, Hit(0, 100).hp);
-        Assert.True(GameController.Instance.gameOverMenu.activeSelf);
-        Assert.Equal(0, Time.timeScale);
+        Assert.True(Hit(0, 100).hp == 0 && GameController.Instance.gameOverMenu.activeSelf && Time.timeScale == 0);
     }
 
     [Fact]
     public void BotRunsToItsPointCrouchesThenActs()
     {
+        var near = Bot(out _, BotType.melee, 29);
         var bot = Bot(out _);
         Assert.True(bot.botState == BotState.run && Is(bot, "run"));
         Run(0.5f);
-        Assert.True(bot.botState == BotState.sitting && Is(bot, "idle") && bot.GetComponent<BoxCollider>().center.y == -4);
+        Assert.True(bot.botState == BotState.sitting && Is(bot, "idle") && bot.GetComponent<BoxCollider>().center.y == -4 && near.botState == BotState.sitting);
         Run(2);
         Assert.Equal((0f, BotState.sitting), (bot.GetComponent<BoxCollider>().center.y, bot.botState));
         Run(0.7f);
@@ -83,8 +85,7 @@ public class JobTests
         bot.weaponType = BotWeaponType.gun;
         bot.weaponFlash = Scene.Obj("gun", 0, 0, bot.gameObject).AddComponent<vp_MuzzleFlash>();
         Run(6);
-        Assert.True(Is(bot, "attackShoot") && Played(bot.attackSound));
-        Assert.True(Object.FindObjectOfType<Barricade>().hp < 100);
+        Assert.True(Is(bot, "attackShoot") && Played(bot.attackSound) && Object.FindObjectOfType<Barricade>().hp < 100);
     }
 
     [Fact]
@@ -107,15 +108,14 @@ public class JobTests
         Run();
         Assert.Equal((70, 0.7f), (bot.health, bot.healthBar.fillAmount));
         bot.body.CurrentHealth = 0;
-        Run();
+        Run(0.2f);
         bot.Death();
         Assert.Equal(1, GameController.Instance.zombieKilled);
-        Assert.True(!bot.healthBarContainer.activeSelf && Is(bot, "death") && Played(bot.deathSound));
-        Run(0.6f);
+        Assert.True(!bot.healthBarContainer.activeSelf && Is(bot, "death") && Played(bot.deathSound) && Object.FindObjectOfType<DestroyAfterTimer>() != null);
+        Run(0.5f);
         Assert.False(bot.GetComponent<BoxCollider>().enabled || bot.head.GetComponent<BoxCollider>().enabled);
-        Assert.Null(Object.FindObjectOfType<DestroyAfterTimer>());
         Run(5);
-        Assert.False(bot.isActiveAndEnabled);
+        Assert.False(bot.isActiveAndEnabled || Object.FindObjectOfType<DestroyAfterTimer>() != null);
     }
 
     [Fact]
