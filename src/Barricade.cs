@@ -69,7 +69,7 @@ public class Barricade : MonoBehaviour
         pendingDamage = 0;
         if (ARMOR > 0)
         {
-            HP -= damage * (1f - (float)armorValue / 100);
+            HP -= damage * (1f - armorValue / 100);
             ARMOR -= damage * 0.75f;
         }
         else HP -= damage;
