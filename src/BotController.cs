@@ -156,14 +156,14 @@ public class BotController : MonoBehaviour
         }
     }
 
-    public void CreateSound(GameObject clip)
+    public void CreateSound(GameObject sound)
     {
         if (timerSound <= 0)
         {
-            clip = Instantiate(clip, transform.position, Quaternion.identity);
-            clip.GetComponent<PlayRandomSound>().Init();
-            timerSound = clip.GetComponent<AudioSource>().clip.length;
-            clip.GetComponent<DestroyAfterTimer>().remaining = timerSound;
+            sound = Instantiate(sound, transform.position, Quaternion.identity);
+            sound.GetComponent<PlayRandomSound>().Init();
+            timerSound = sound.GetComponent<AudioSource>().clip.length;
+            sound.GetComponent<DestroyAfterTimer>().remaining = timerSound;
         }
     }
 
