@@ -35,7 +35,7 @@ public class BotController : MonoBehaviour
     Barricade barricade;
     GameController gm;
 
-    private Transform player;
+    private Transform target;
     private Vector3 p_dv;
     private UnityEngine.AI.NavMeshAgent agent;
 
@@ -83,7 +83,7 @@ public class BotController : MonoBehaviour
         gm = FindObjectOfType<GameController>();
         barricade = FindObjectOfType<Barricade>();
         health = healthMax;
-        player = GameObject.FindGameObjectWithTag("Barricade").transform;
+        target = GameObject.FindGameObjectWithTag("Barricade").transform;
         agent = GetComponent<UnityEngine.AI.NavMeshAgent>();
         p_dv = Vector3.zero;
         if (botType == BotType.camper)
@@ -134,7 +134,7 @@ public class BotController : MonoBehaviour
         if (shotTimer > shotPeriod)
         {
             shotTimer = 0f;
-            transform.LookAt(player.position);
+            transform.LookAt(target.position);
             float yAngles = transform.rotation.eulerAngles.y;
             transform.rotation = Quaternion.Euler(new Vector3(0, yAngles, 0));
 
@@ -247,7 +247,7 @@ public class BotController : MonoBehaviour
         if(botState == BotState.sitting)
         {
             var a = transform.rotation.eulerAngles.y;
-            transform.LookAt(player.position);
+            transform.LookAt(target.position);
             transform.rotation = Quaternion.Euler(new Vector3(0, Mathf.LerpAngle(a, transform.rotation.eulerAngles.y, 0.3f), 0));
         }
     }
