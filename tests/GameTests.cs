@@ -1,11 +1,11 @@
 using UnityEngine;
 using Xunit;
 
-public class JobTests
+public class GameTests
 {
     readonly System.IO.StringWriter log = new();
 
-    public JobTests() { Engine.Clear(); System.Console.SetOut(log); }
+    public GameTests() { Engine.Clear(); System.Console.SetOut(log); }
 
     static void Run(float seconds = 0.1f)
     {
