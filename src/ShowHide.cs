@@ -6,20 +6,20 @@ public class ShowHide : MonoBehaviour {
     public GameObject btn1;
     public GameObject btn2;
 
-    bool b;
+    bool open;
     int i;
 
     void Update() {
-        b = false;
+        open = false;
         foreach (GameObject g in menu)
         {
             if (g != null)
             {
-                if (g.activeSelf) b = true;
+                if (g.activeSelf) open = true;
             }
         }
 
-        if (b)
+        if (open)
         {
             if (!btn1.activeSelf) btn1.SetActive(true);
             if (!btn2.activeSelf) btn2.SetActive(true);
